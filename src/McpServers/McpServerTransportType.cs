@@ -1,0 +1,8 @@
+namespace Ixtetor.AIManagement.McpServers;
+
+public enum McpServerTransportType
+{
+    Stdio,
+    Sse,
+    StreamableHttp
+}

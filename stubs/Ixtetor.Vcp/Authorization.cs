@@ -1,0 +1,85 @@
+// Stand-in for the maker's framework: permission definitions, gathered from the providers of the
+// loaded modules.
+using Ixtetor.Vcp.Authorization.Permissions;
+using Ixtetor.Vcp.Localization;
+using Ixtetor.Vcp.Modularity;
+using Ixtetor.Vcp.MultiTenancy;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Ixtetor.Vcp.Authorization
+{
+    public class VcpAuthorizationModule : VcpModule
+    {
+        public override void ConfigureServices(IServiceCollection services) => services.AddSingleton<PermissionDefinitionManager>();
+    }
+
+    /// <summary>
+    /// Runs every PermissionDefinitionProvider in the assemblies of the loaded modules.
+    /// </summary>
+    public class PermissionDefinitionManager : IPermissionDefinitionContext
+    {
+        public List<PermissionGroupDefinition> Groups { get; } = [];
+        public List<PermissionDefinition> ResourcePermissions { get; } = [];
+
+        public PermissionDefinitionManager(IEnumerable<VcpModule> modules)
+        {
+            foreach (var type in modules.Select(module => module.GetType().Assembly).Distinct().SelectMany(assembly => assembly.GetTypes()))
+            {
+                if (type.IsSubclassOf(typeof(PermissionDefinitionProvider)) && !type.IsAbstract)
+                {
+                    ((PermissionDefinitionProvider)Activator.CreateInstance(type)).Define(this);
+                }
+            }
+        }
+
+        public PermissionGroupDefinition AddGroup(string name, LocalizableString displayName = null)
+        {
+            Groups.Add(new PermissionGroupDefinition(name, displayName));
+            return Groups[^1];
+        }
+
+        public PermissionDefinition AddResourcePermission(string name, string resourceName, string managementPermissionName, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = true)
+        {
+            ResourcePermissions.Add(new PermissionDefinition(name, displayName) { ResourceName = resourceName, ManagementPermissionName = managementPermissionName });
+            return ResourcePermissions[^1];
+        }
+    }
+}
+
+namespace Ixtetor.Vcp.Authorization.Permissions
+{
+    public abstract class PermissionDefinitionProvider
+    {
+        public abstract void Define(IPermissionDefinitionContext context);
+    }
+
+    public interface IPermissionDefinitionContext
+    {
+        PermissionGroupDefinition AddGroup(string name, LocalizableString displayName = null);
+        PermissionDefinition AddResourcePermission(string name, string resourceName, string managementPermissionName, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = true);
+    }
+
+    public class PermissionDefinition(string name, LocalizableString displayName)
+    {
+        public string Name { get; } = name;
+        public LocalizableString DisplayName { get; } = displayName;
+        public string ResourceName { get; init; }
+        public string ManagementPermissionName { get; init; }
+        public List<PermissionDefinition> Children { get; } = [];
+
+        public PermissionDefinition AddChild(string name, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = false)
+        {
+            Children.Add(new PermissionDefinition(name, displayName));
+            return Children[^1];
+        }
+    }
+
+    /// <summary>
+    /// A group holds its permissions as children.
+    /// </summary>
+    public class PermissionGroupDefinition(string name, LocalizableString displayName) : PermissionDefinition(name, displayName)
+    {
+        public PermissionDefinition AddPermission(string name, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = false)
+            => AddChild(name, displayName, multiTenancySide, isResourcePermission);
+    }
+}
