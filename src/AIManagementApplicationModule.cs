@@ -1,0 +1,25 @@
+using Ixtetor.AIManagement.Integration.Configuration;
+using Ixtetor.AIManagement.Integration.Workspaces;
+using Ixtetor.AIManagement.Workspaces;
+using Ixtetor.Vcp.Modularity;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Ixtetor.AIManagement;
+
+/// <summary>
+/// Registers the module's storage, over the host's connection string "AIManagement", and its
+/// services.
+/// </summary>
+[DependsOn(typeof(AIManagementApplicationContractsModule))]
+public class AIManagementApplicationModule : VcpModule
+{
+    public override void ConfigureServices(IServiceCollection services)
+    {
+        services.AddDbContext<AIManagementDbContext>((provider, options) => options.UseSqlite(provider.GetRequiredService<IConfiguration>().GetConnectionString("AIManagement")));
+        services.AddTransient<IWorkspaceAppService, WorkspaceAppService>();
+        services.AddTransient<IWorkspaceIntegrationService, WorkspaceIntegrationService>();
+        services.AddTransient<IWorkspaceConfigurationIntegrationService, WorkspaceConfigurationIntegrationService>();
+    }
+}

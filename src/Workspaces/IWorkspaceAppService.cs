@@ -1,0 +1,21 @@
+using Ixtetor.Vcp.Application.Services;
+
+namespace Ixtetor.AIManagement.Workspaces;
+
+/// <summary>
+/// CRUD for workspaces; the provider lists offer what applications declared.
+/// </summary>
+public interface IWorkspaceAppService :
+    ICrudAppService<
+        WorkspaceDetailDto,
+        WorkspaceDto,
+        Guid,
+        WorkspaceGetListInput,
+        WorkspaceCreateInput,
+        WorkspaceUpdateInput>
+{
+    Task<WorkspaceDetailDto> DuplicateAsync(Guid id, WorkspaceDuplicateInput input);
+    Task<List<WorkspaceProviderDto>> GetProvidersAsync(WorkspaceGetProvidersInput input);
+    Task<List<EmbedderProviderDto>> GetEmbedderProvidersAsync(WorkspaceGetProvidersInput input);
+    Task<List<VectorStoreProviderDto>> GetVectorStoreProvidersAsync(WorkspaceGetProvidersInput input);
+}

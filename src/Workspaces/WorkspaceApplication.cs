@@ -1,0 +1,15 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Ixtetor.AIManagement.Workspaces;
+
+/// <summary>
+/// The providers an application declared when it last saved its workspaces.
+/// </summary>
+public class WorkspaceApplication
+{
+    [Key]
+    public string ApplicationName { get; set; }
+    public string[] SupportedProviders { get; set; } = [];
+    public string[] SupportedEmbedderProviders { get; set; } = [];
+    public string[] SupportedVectorStoreProviders { get; set; } = [];
+}
