@@ -1,9 +1,11 @@
 // The start: a console host that loads the module as an application does, registers the
-// workspaces of appsettings.json, then prints each workspace's configuration.
+// workspaces of appsettings.json, then answers the question on its command line:
+//   dotnet run --project example -- <workspace> "<question>"
 using Ixtetor.AIManagement;
-using Ixtetor.AIManagement.Integration.Configuration;
+using Ixtetor.AIManagement.Integration.Chat;
 using Ixtetor.AIManagement.Integration.Workspaces;
 using Ixtetor.Vcp.Modularity;
+using Microsoft.Extensions.AI;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
@@ -15,9 +17,12 @@ provider.GetRequiredService<AIManagementDbContext>().Database.EnsureCreated();
 
 var application = configuration.GetSection("Application").Get<WorkspaceIntegrationSaveInput>();
 await provider.GetRequiredService<IWorkspaceIntegrationService>().SaveWorkspacesAsync(application);
-Console.WriteLine($"Registered {application.Workspaces.Count} workspace(s) of '{application.ApplicationName}'.");
-foreach (var workspace in application.Workspaces)
+Console.WriteLine($"Registered the workspaces of '{application.ApplicationName}': {string.Join(", ", application.Workspaces.Select(w => w.Name))}.");
+if (args.Length == 2)
 {
-    var workspaceConfiguration = await provider.GetRequiredService<IWorkspaceConfigurationIntegrationService>().GetAsync(workspace.Name);
-    Console.WriteLine($"{workspace.Name}: {workspaceConfiguration.Provider} {workspaceConfiguration.ModelName} at {workspaceConfiguration.ApiBaseUrl}");
+    var response = await provider.GetRequiredService<IAIChatCompletionIntegrationService>().ChatCompletionsAsync(args[0], new()
+    {
+        Messages = [new() { Role = ChatRole.User, Content = args[1] }]
+    });
+    Console.WriteLine(response.Text);
 }

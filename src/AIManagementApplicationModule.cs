@@ -1,4 +1,6 @@
+using Ixtetor.AIManagement.Integration.Chat;
 using Ixtetor.AIManagement.Integration.Configuration;
+using Ixtetor.AIManagement.Integration.Embeddings;
 using Ixtetor.AIManagement.Integration.Workspaces;
 using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.Modularity;
@@ -21,5 +23,7 @@ public class AIManagementApplicationModule : VcpModule
         services.AddTransient<IWorkspaceAppService, WorkspaceAppService>();
         services.AddTransient<IWorkspaceIntegrationService, WorkspaceIntegrationService>();
         services.AddTransient<IWorkspaceConfigurationIntegrationService, WorkspaceConfigurationIntegrationService>();
+        services.AddTransient<IAIChatCompletionIntegrationService, AIChatCompletionIntegrationService>();
+        services.AddTransient<IAIEmbeddingIntegrationService, AIEmbeddingIntegrationService>();
     }
 }

@@ -1,4 +1,5 @@
 using Ixtetor.AIManagement;
+using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.Modularity;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -8,6 +9,18 @@ using Microsoft.Extensions.DependencyInjection;
 /// </summary>
 public static class TestHost
 {
+    /// <summary>
+    /// The stand-in LLM server's base URL, on a free loopback port.
+    /// </summary>
+    public static readonly string LlmUrl = StartLlmServer();
+
+    private static string StartLlmServer()
+    {
+        var app = LlmServer.Build(["--urls", "http://127.0.0.1:0"]);
+        app.StartAsync().GetAwaiter().GetResult();
+        return app.Urls.Single() + "/v1";
+    }
+
     public static IServiceProvider Create()
     {
         var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
@@ -19,5 +32,14 @@ public static class TestHost
         var provider = services.BuildServiceProvider();
         provider.GetRequiredService<AIManagementDbContext>().Database.EnsureCreated();
         return provider;
+    }
+
+    public static Task<WorkspaceDetailDto> CreateWorkspaceAsync(this IServiceProvider host, string name, bool embedder = true)
+    {
+        return host.GetRequiredService<IWorkspaceAppService>().CreateAsync(new()
+        {
+            Name = name, Provider = "OpenAI", ApiBaseUrl = LlmUrl, ModelName = "test-model", SystemPrompt = "Answer briefly.", Temperature = 0.3f,
+            EmbedderProvider = embedder ? "OpenAI" : null, EmbedderApiBaseUrl = LlmUrl, EmbedderModelName = "test-embedder"
+        });
     }
 }
