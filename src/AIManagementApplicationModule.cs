@@ -10,10 +10,6 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace Ixtetor.AIManagement;
 
-/// <summary>
-/// Registers the module's storage, over the host's connection string "AIManagement", and its
-/// services.
-/// </summary>
 [DependsOn(typeof(AIManagementApplicationContractsModule))]
 public class AIManagementApplicationModule : VcpModule
 {

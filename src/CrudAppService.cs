@@ -11,9 +11,6 @@ public interface INamedEntity
     string Name { get; }
 }
 
-/// <summary>
-/// CRUD over an entity whose Name is unique, mapping inputs and outputs by property name.
-/// </summary>
 public abstract class CrudAppService<TEntity, TGetOutputDto, TGetListOutputDto, TGetListInput, TCreateInput, TUpdateInput>(AIManagementDbContext db)
     : ICrudAppService<TGetOutputDto, TGetListOutputDto, Guid, TGetListInput, TCreateInput, TUpdateInput>
     where TEntity : class, INamedEntity
@@ -49,9 +46,6 @@ public abstract class CrudAppService<TEntity, TGetOutputDto, TGetListOutputDto, 
 
     protected abstract IQueryable<TEntity> Filter(IQueryable<TEntity> query, TGetListInput input);
 
-    /// <summary>
-    /// Adds an entity that has no Id yet, and refuses a Name that another entity holds.
-    /// </summary>
     protected async Task<TGetOutputDto> SaveAsync(TEntity entity)
     {
         if (await Db.Set<TEntity>().AnyAsync(other => other.Name == entity.Name && other.Id != entity.Id))

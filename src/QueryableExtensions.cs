@@ -7,9 +7,6 @@ namespace Ixtetor.AIManagement;
 
 public static class QueryableExtensions
 {
-    /// <summary>
-    /// One page of the query, ordered by the input's Sorting (e.g. "Name desc") where it has one.
-    /// </summary>
     public static async Task<PagedResultDto<TDto>> ToPagedResultAsync<TEntity, TDto>(this IQueryable<TEntity> query, PagedAndSortedResultRequestDto input)
     {
         var totalCount = await query.LongCountAsync();

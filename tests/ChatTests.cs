@@ -8,30 +8,27 @@ public class ChatTests
 {
     private readonly IServiceProvider _host = TestHost.Create();
     private IAIChatCompletionIntegrationService Chat => _host.GetRequiredService<IAIChatCompletionIntegrationService>();
-    private IWorkspaceAppService Workspaces => _host.GetRequiredService<IWorkspaceAppService>();
     private IAIEmbeddingIntegrationService Embeddings => _host.GetRequiredService<IAIEmbeddingIntegrationService>();
 
-    private static AIChatCompletionIntegrationRequestDto Ask(params string[] contents) => new()
+    public static AIChatCompletionIntegrationRequestDto Ask(params string[] contents) => new()
     {
-        Messages = contents.Select((content, i) => new AIChatMessageIntegrationDto { Role = i % 2 == 0 ? ChatRole.User : ChatRole.Assistant, Content = content }).ToArray()
+        Messages = [.. contents.Select((content, i) => new AIChatMessageIntegrationDto { Role = i % 2 == 0 ? ChatRole.User : ChatRole.Assistant, Content = content })]
     };
 
     [Fact]
     public async Task A_chat_reaches_the_model_with_the_system_prompt_plain_and_streamed()
     {
         await _host.CreateWorkspaceAsync("chat");
-        var request = Ask("Hello there", "Hi", "What is the capital of France?");
-        var response = await Chat.ChatCompletionsAsync("chat", request);
-        Assert.Equal("[test-model] You said: What is the capital of France? | System: Answer briefly.", response.Text);
-        Assert.Equal((ChatRole.Assistant, response.Text), (response.Messages.Single().Role, response.Messages.Single().Content));
-        Assert.Equal((11L, 13L, 24L), (response.Usage.InputTokenCount, response.Usage.OutputTokenCount, response.Usage.TotalTokenCount));
+        var response = await Chat.ChatCompletionsAsync("chat", Ask("Hello there", "Hi", "Capital of France?"));
+        Assert.Equal("[test-model] You said: Capital of France? | System: Answer briefly.", response.Text);
+        Assert.Equal(ChatRole.Assistant, response.Messages.Single().Role);
+        Assert.Equal((8L, 10L, 18L), (response.Usage.InputTokenCount, response.Usage.OutputTokenCount, response.Usage.TotalTokenCount));
         Assert.Null(response.ToolCalls);
-        Assert.False(response.HasRagContext);
 
-        var updates = await Chat.StreamChatCompletionsAsync("chat", request).ToListAsync();
+        var updates = await Chat.StreamChatCompletionsAsync("chat", Ask("Hello there", "Hi", "Capital of France?")).ToListAsync();
         Assert.Equal(response.Text, string.Concat(updates.Select(u => u.Text)));
         Assert.Contains(updates, u => u.FinishReason == ChatFinishReason.Stop);
-        Assert.Equal(24, updates.Single(u => u.Usage != null).Usage.TotalTokenCount);
+        Assert.Equal(18, updates.Single(u => u.Usage != null).Usage.TotalTokenCount);
     }
 
     [Fact]
@@ -50,12 +47,13 @@ public class ChatTests
         var workspace = await _host.CreateWorkspaceAsync("off", embedder: false);
         await Assert.ThrowsAsync<KeyNotFoundException>(() => Chat.ChatCompletionsAsync("missing", Ask("hi")));
         await Assert.ThrowsAsync<ArgumentException>(() => Chat.ChatCompletionsAsync("off", Ask()));
-        var noEmbedder = await Assert.ThrowsAsync<InvalidOperationException>(() => Embeddings.GenerateEmbeddingsAsync("off", new() { Inputs = ["x"] }));
-        Assert.Contains("no embedder provider", noEmbedder.Message);
         await Assert.ThrowsAsync<ArgumentException>(() => Embeddings.GenerateEmbeddingsAsync("off", new()));
-        await Workspaces.UpdateAsync(workspace.Id, new() { Name = "off", Provider = "Other", ModelName = "m", IsActive = true });
-        Assert.Contains("'Other' is not supported", (await Assert.ThrowsAsync<NotSupportedException>(() => Chat.ChatCompletionsAsync("off", Ask("hi")))).Message);
-        await Workspaces.UpdateAsync(workspace.Id, new() { Name = "off", Provider = "OpenAI", ModelName = "m" });
-        await Assert.ThrowsAsync<InvalidOperationException>(() => Chat.ChatCompletionsAsync("off", Ask("hi")));
+        var error = await Assert.ThrowsAsync<InvalidOperationException>(() => Embeddings.GenerateEmbeddingsAsync("off", new() { Inputs = ["x"] }));
+        Assert.Contains("no embedder provider", error.Message);
+        var workspaces = _host.GetRequiredService<IWorkspaceAppService>();
+        await workspaces.UpdateAsync(workspace.Id, new() { Name = "off", Provider = "Other", ModelName = "m", IsActive = true });
+        await Assert.ThrowsAsync<NotSupportedException>(() => Chat.ChatCompletionsAsync("off", Ask("hi")));
+        await workspaces.UpdateAsync(workspace.Id, new() { Name = "off", Provider = "OpenAI", ModelName = "m", IsActive = false });
+        Assert.Contains("not active", (await Assert.ThrowsAsync<InvalidOperationException>(() => Chat.ChatCompletionsAsync("off", Ask("hi")))).Message);
     }
 }

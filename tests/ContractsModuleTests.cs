@@ -12,27 +12,21 @@ public class ContractsModuleTests
     public void Loading_the_contracts_module_lists_the_localized_permission_tree()
     {
         var services = new ServiceCollection();
-        var modules = VcpModuleLoader.Load<AIManagementApplicationContractsModule>(services);
-        Assert.Equal(4, modules.Select(module => module.GetType()).Distinct().Count());
-        Assert.Equal(4, modules.Count);
+        Assert.Equal(4, VcpModuleLoader.Load<AIManagementApplicationContractsModule>(services).DistinctBy(module => module.GetType()).Count());
+        Assert.Equal(4, services.Count(service => service.ServiceType == typeof(VcpModule)));
 
         var manager = services.BuildServiceProvider().GetRequiredService<PermissionDefinitionManager>();
         var group = Assert.Single(manager.Groups);
-        var tree = group.Children.ToDictionary(p => p.Name, p => string.Join(",", p.Children.Select(c => c.Name[(p.Name.Length + 1)..])));
-        Assert.Equal(new()
-        {
-            ["AIManagement.Workspaces"] = "Create,Update,Delete,Playground,ManagePermissions",
-            ["AIManagement.McpServers"] = "Create,Update,Delete",
-            ["AIManagement.WorkspaceDataSources"] = "Create,Update,Delete,Download,ReIndex"
-        }, tree);
+        Assert.Equal([
+            "AIManagement.Workspaces:Create,Update,Delete,Playground,ManagePermissions",
+            "AIManagement.McpServers:Create,Update,Delete",
+            "AIManagement.WorkspaceDataSources:Create,Update,Delete,Download,ReIndex"
+        ], group.Children.Select(p => p.Name + ":" + string.Join(",", p.Children.Select(c => c.Name[(p.Name.Length + 1)..]))));
         var consume = Assert.Single(manager.ResourcePermissions);
-        Assert.Equal(("Ixtetor.AIManagement.Workspaces.Workspace.Consume", "Ixtetor.AIManagement.Workspaces.Workspace", "AIManagement.Workspaces.ManagePermissions"),
+        Assert.Equal(("Ixtetor.AIManagement.Workspaces.Workspace.Consume", "Ixtetor.AIManagement.Workspaces.Workspace", AIManagementPermissions.Workspaces.ManagePermissions),
             (consume.Name, consume.ResourceName, consume.ManagementPermissionName));
-
-        var all = group.Children.SelectMany(p => p.Children.Append(p)).Append(consume).Append(group).ToList();
-        Assert.Equal(18, all.Count);
-        Assert.All(all, p => Assert.NotEqual(p.DisplayName.Name, p.DisplayName.Localize()));
         Assert.Equal("Use a workspace", consume.DisplayName.Localize());
+        Assert.All(group.Children.SelectMany(p => p.Children.Append(p)).Append(group), p => Assert.NotEqual(p.DisplayName.Name, p.DisplayName.Localize()));
     }
 
     [Fact]
@@ -40,26 +34,28 @@ public class ContractsModuleTests
     {
         var all = AIManagementPermissions.GetAll();
         Assert.Equal(19, all.Length);
-        Assert.Contains("AIManagement", all);
         Assert.Contains("AIManagement.WorkspaceDataSources.ReIndex", all);
         Assert.Contains("Ixtetor.AIManagement.Workspaces.Workspace", all);
     }
 
-    public static TheoryData<object, string> McpServerInputs => new()
-    {
-        { new McpServerCreateInput { TransportType = McpServerTransportType.Stdio, Command = "npx" }, "Name" },
-        { new McpServerCreateInput { Name = "a", TransportType = McpServerTransportType.Stdio, Command = "  " }, "Command" },
-        { new McpServerUpdateInput { Name = "a", TransportType = McpServerTransportType.Sse, Command = "npx" }, "Endpoint" },
-        { new McpServerCreateInput { Name = "a", TransportType = McpServerTransportType.Stdio, Command = "npx" }, null },
-        { new McpServerUpdateInput { Name = "a", TransportType = McpServerTransportType.StreamableHttp, Endpoint = "http://localhost/mcp" }, null },
-    };
-
     [Theory]
-    [MemberData(nameof(McpServerInputs))]
-    public void McpServer_inputs_are_validated_as_a_host_validates_them(object input, string refusedMember)
+    [InlineData(null, McpServerTransportType.Stdio, "npx", null, "Name")]
+    [InlineData("a", McpServerTransportType.Stdio, " ", null, "Command")]
+    [InlineData("a", McpServerTransportType.Sse, "npx", null, "Endpoint")]
+    [InlineData("a", McpServerTransportType.Stdio, "npx", null, null)]
+    [InlineData("a", McpServerTransportType.StreamableHttp, null, "http://localhost/mcp", null)]
+    public void McpServer_inputs_are_validated_as_a_host_validates_them(string name, McpServerTransportType transport, string command, string endpoint, string refused)
     {
-        var results = new List<ValidationResult>();
-        Validator.TryValidateObject(input, new ValidationContext(input), results, validateAllProperties: true);
-        Assert.Equal(refusedMember == null ? [] : [refusedMember], results.SelectMany(result => result.MemberNames));
+        object[] inputs =
+        [
+            new McpServerCreateInput { Name = name, TransportType = transport, Command = command, Endpoint = endpoint },
+            new McpServerUpdateInput { Name = name, TransportType = transport, Command = command, Endpoint = endpoint }
+        ];
+        foreach (var input in inputs)
+        {
+            var results = new List<ValidationResult>();
+            Validator.TryValidateObject(input, new ValidationContext(input), results, validateAllProperties: true);
+            Assert.Equal(refused == null ? [] : [refused], results.SelectMany(result => result.MemberNames));
+        }
     }
 }

@@ -4,14 +4,8 @@ using Ixtetor.Vcp.Modularity;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
-/// <summary>
-/// The module as a host loads it, over a new SQLite database file.
-/// </summary>
 public static class TestHost
 {
-    /// <summary>
-    /// The stand-in LLM server's base URL, on a free loopback port.
-    /// </summary>
     public static readonly string LlmUrl = StartLlmServer();
 
     private static string StartLlmServer()

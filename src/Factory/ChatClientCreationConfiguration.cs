@@ -1,8 +1,5 @@
 namespace Ixtetor.AIManagement.Factory;
 
-/// <summary>
-/// What it takes to create a workspace's chat client.
-/// </summary>
 public class ChatClientCreationConfiguration
 {
     public string Provider { get; set; }

@@ -2,9 +2,6 @@ using Ixtetor.Vcp.Application.Services;
 
 namespace Ixtetor.AIManagement.Workspaces;
 
-/// <summary>
-/// CRUD for workspaces; the provider lists offer what applications declared.
-/// </summary>
 public interface IWorkspaceAppService :
     ICrudAppService<
         WorkspaceDetailDto,

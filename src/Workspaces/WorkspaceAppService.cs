@@ -34,9 +34,6 @@ public class WorkspaceAppService(AIManagementDbContext db)
         return await GetDeclaredAsync<VectorStoreProviderDto>(a => a.SupportedVectorStoreProviders, input);
     }
 
-    /// <summary>
-    /// The distinct provider names that applications declared, narrowed by the filter.
-    /// </summary>
     private async Task<List<TDto>> GetDeclaredAsync<TDto>(Func<WorkspaceApplication, string[]> names, WorkspaceGetProvidersInput input)
     {
         return (await Db.WorkspaceApplications.ToListAsync()).SelectMany(names).Distinct()

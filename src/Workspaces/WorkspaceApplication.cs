@@ -2,9 +2,6 @@ using System.ComponentModel.DataAnnotations;
 
 namespace Ixtetor.AIManagement.Workspaces;
 
-/// <summary>
-/// The providers an application declared when it last saved its workspaces.
-/// </summary>
 public class WorkspaceApplication
 {
     [Key]

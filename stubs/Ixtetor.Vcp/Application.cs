@@ -105,9 +105,6 @@ namespace Ixtetor.Vcp.Reflection
 
     public static class ReflectionHelper
     {
-        /// <summary>
-        /// Values of the public string constants of the type and of its nested types, at any depth.
-        /// </summary>
         public static string[] GetPublicConstantsRecursively(Type type)
         {
             return type.GetFields(BindingFlags.Public | BindingFlags.Static)

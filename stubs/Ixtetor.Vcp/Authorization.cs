@@ -13,9 +13,6 @@ namespace Ixtetor.Vcp.Authorization
         public override void ConfigureServices(IServiceCollection services) => services.AddSingleton<PermissionDefinitionManager>();
     }
 
-    /// <summary>
-    /// Runs every PermissionDefinitionProvider in the assemblies of the loaded modules.
-    /// </summary>
     public class PermissionDefinitionManager : IPermissionDefinitionContext
     {
         public List<PermissionGroupDefinition> Groups { get; } = [];
@@ -74,9 +71,6 @@ namespace Ixtetor.Vcp.Authorization.Permissions
         }
     }
 
-    /// <summary>
-    /// A group holds its permissions as children.
-    /// </summary>
     public class PermissionGroupDefinition(string name, LocalizableString displayName) : PermissionDefinition(name, displayName)
     {
         public PermissionDefinition AddPermission(string name, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = false)

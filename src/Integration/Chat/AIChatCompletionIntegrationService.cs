@@ -43,9 +43,6 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
         }
     }
 
-    /// <summary>
-    /// The named active workspace's chat client, and its system prompt before the input's messages.
-    /// </summary>
     private async Task<(IChatClient, List<ChatMessage>, ChatOptions)> PrepareAsync(string workspaceName, AIChatCompletionIntegrationRequestDto input)
     {
         if (input.Messages.Length == 0)
