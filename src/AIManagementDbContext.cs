@@ -1,3 +1,4 @@
+using Ixtetor.AIManagement.WorkspaceDataSources;
 using Ixtetor.AIManagement.Workspaces;
 using Microsoft.EntityFrameworkCore;
 
@@ -7,6 +8,8 @@ public class AIManagementDbContext(DbContextOptions<AIManagementDbContext> optio
 {
     public DbSet<Workspace> Workspaces => Set<Workspace>();
     public DbSet<WorkspaceApplication> WorkspaceApplications => Set<WorkspaceApplication>();
+    public DbSet<WorkspaceDataSource> WorkspaceDataSources => Set<WorkspaceDataSource>();
+    public DbSet<WorkspaceDataSourceChunk> WorkspaceDataSourceChunks => Set<WorkspaceDataSourceChunk>();
 
     public async Task<TEntity> GetAsync<TEntity>(Guid id) where TEntity : class
     {

@@ -1,6 +1,11 @@
+using System.Numerics.Tensors;
 using System.Text.Json;
+using Ixtetor.AIManagement.Chat;
 using Ixtetor.AIManagement.Factory;
+using Ixtetor.AIManagement.WorkspaceDataSources;
+using Ixtetor.AIManagement.Workspaces;
 using Mapster;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.AI;
 
 namespace Ixtetor.AIManagement.Integration.Chat;
@@ -9,25 +14,24 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
 {
     public async Task<AIChatCompletionIntegrationResponseDto> ChatCompletionsAsync(string workspaceName, AIChatCompletionIntegrationRequestDto input)
     {
-        var (client, messages, options) = await PrepareAsync(workspaceName, input);
+        var (client, messages, options, result) = await PrepareAsync(workspaceName, input);
         using (client)
         {
             var response = await client.GetResponseAsync(messages, options);
-            return new()
-            {
-                Messages = response.Messages.Select(message => new AIChatMessageIntegrationDto { Role = message.Role, Content = message.Text }).ToArray(),
-                Text = response.Text,
-                Usage = ToUsage(response.Usage),
-                ToolCalls = ToToolCalls(response.Messages.SelectMany(message => message.Contents))
-            };
+            result.Messages = [.. response.Messages.Select(message => new AIChatMessageIntegrationDto { Role = message.Role, Content = message.Text })];
+            result.Text = response.Text;
+            result.Usage = ToUsage(response.Usage);
+            result.ToolCalls = ToToolCalls(response.Messages.SelectMany(message => message.Contents));
+            return result;
         }
     }
 
     public async IAsyncEnumerable<AIChatCompletionIntegrationResponseUpdateDto> StreamChatCompletionsAsync(string workspaceName, AIChatCompletionIntegrationRequestDto input)
     {
-        var (client, messages, options) = await PrepareAsync(workspaceName, input);
+        var (client, messages, options, result) = await PrepareAsync(workspaceName, input);
         using (client)
         {
+            var ragSources = result.RagSources;
             await foreach (var update in client.GetStreamingResponseAsync(messages, options))
             {
                 yield return new()
@@ -37,13 +41,19 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
                     FinishReason = update.FinishReason,
                     CreatedAt = update.CreatedAt,
                     Usage = ToUsage(update.Contents.OfType<UsageContent>().FirstOrDefault()?.Details),
-                    ToolCalls = ToToolCalls(update.Contents)
+                    ToolCalls = ToToolCalls(update.Contents),
+                    RagSources = ragSources
                 };
+                ragSources = null;
             }
         }
     }
 
-    private async Task<(IChatClient, List<ChatMessage>, ChatOptions)> PrepareAsync(string workspaceName, AIChatCompletionIntegrationRequestDto input)
+    /// <summary>
+    /// The named active workspace's chat client, and its system prompt with the best-matching
+    /// chunks of its files before the input's messages; the result tells what was retrieved.
+    /// </summary>
+    private async Task<(IChatClient, List<ChatMessage>, ChatOptions, AIChatCompletionIntegrationResponseDto)> PrepareAsync(string workspaceName, AIChatCompletionIntegrationRequestDto input)
     {
         if (input.Messages.Length == 0)
         {
@@ -55,11 +65,36 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
             throw new InvalidOperationException($"Workspace '{workspaceName}' is not active.");
         }
         var messages = input.Messages.Select(message => new ChatMessage(message.Role, message.Content)).ToList();
-        if (!string.IsNullOrWhiteSpace(workspace.SystemPrompt))
+        var hits = await RetrieveAsync(workspace, input.Messages.LastOrDefault(message => message.Role == ChatRole.User)?.Content, input.RagTopK);
+        var system = string.Join("\n\n", new[] { workspace.SystemPrompt, hits.Count == 0 ? null : "Context:\n" + string.Join("\n---\n", hits.Select(hit => hit.Chunk.Content)) }.Where(text => !string.IsNullOrWhiteSpace(text)));
+        if (system.Length > 0)
         {
-            messages.Insert(0, new ChatMessage(ChatRole.System, workspace.SystemPrompt));
+            messages.Insert(0, new ChatMessage(ChatRole.System, system));
         }
-        return (ChatClientFactory.Create(workspace.Adapt<ChatClientCreationConfiguration>()), messages, new ChatOptions { Temperature = workspace.Temperature });
+        var result = new AIChatCompletionIntegrationResponseDto { HasRagContext = hits.Count > 0, RagChunkCount = hits.Count };
+        if (input.IncludeRagSourceDetails)
+        {
+            result.RagSources = input.RagSourceDetailLevel == RagSourceDetailLevel.Detailed
+                ? [.. hits.Select(hit => new AIChatRagSourceDto { FileName = hit.FileName, DataSourceId = hit.Chunk.WorkspaceDataSourceId.ToString(), ChunkIndex = hit.Chunk.ChunkIndex, SimilarityScore = hit.Score, ContentPreview = hit.Chunk.Content[..Math.Min(hit.Chunk.Content.Length, 200)], HitCount = 1 })]
+                : [.. hits.GroupBy(hit => hit.Chunk.WorkspaceDataSourceId).Select(group => new AIChatRagSourceDto { FileName = group.First().FileName, DataSourceId = group.Key.ToString(), SimilarityScore = group.First().Score, HitCount = group.Count() })];
+        }
+        return (ChatClientFactory.Create(workspace.Adapt<ChatClientCreationConfiguration>()), messages, new ChatOptions { Temperature = workspace.Temperature }, result);
+    }
+
+    /// <summary>
+    /// The topK chunks of the workspace's files most similar to the question, best first; none
+    /// where the workspace has no embedder or no indexed chunk.
+    /// </summary>
+    private async Task<List<(string FileName, WorkspaceDataSourceChunk Chunk, float Score)>> RetrieveAsync(Workspace workspace, string question, int topK)
+    {
+        var chunks = await db.WorkspaceDataSources.Where(d => d.WorkspaceId == workspace.Id).SelectMany(d => d.Chunks, (d, chunk) => new { d.FileName, chunk }).ToListAsync();
+        if (chunks.Count == 0 || string.IsNullOrEmpty(workspace.EmbedderProvider) || question == null)
+        {
+            return [];
+        }
+        using var generator = ChatClientFactory.CreateEmbeddingGenerator(workspace);
+        var vector = await generator.GenerateVectorAsync(question);
+        return [.. chunks.Select(c => (c.FileName, c.chunk, TensorPrimitives.CosineSimilarity(vector.Span, c.chunk.Vector))).OrderByDescending(hit => hit.Item3).Take(topK)];
     }
 
     private static AIChatUsageDetailsDto ToUsage(UsageDetails usage)
