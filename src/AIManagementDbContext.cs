@@ -1,6 +1,5 @@
+using Ixtetor.AIManagement.McpServers;
 using Ixtetor.AIManagement.WorkspaceDataSources;
-using Ixtetor.AIManagement.Workspaces;
-using Microsoft.EntityFrameworkCore;
 
 namespace Ixtetor.AIManagement;
 
@@ -9,15 +8,16 @@ public class AIManagementDbContext(DbContextOptions<AIManagementDbContext> optio
     public DbSet<Workspace> Workspaces => Set<Workspace>();
     public DbSet<WorkspaceApplication> WorkspaceApplications => Set<WorkspaceApplication>();
     public DbSet<WorkspaceDataSource> WorkspaceDataSources => Set<WorkspaceDataSource>();
-    public DbSet<WorkspaceDataSourceChunk> WorkspaceDataSourceChunks => Set<WorkspaceDataSourceChunk>();
+    public DbSet<McpServer> McpServers => Set<McpServer>();
+    public DbSet<WorkspaceMcpServer> WorkspaceMcpServers => Set<WorkspaceMcpServer>();
 
-    public async Task<TEntity> GetAsync<TEntity>(Guid id) where TEntity : class
+    public async Task<TEntity> GetAsync<TEntity>(params object[] keyValues) where TEntity : class
     {
-        return await FindAsync<TEntity>(id) ?? throw new KeyNotFoundException($"{typeof(TEntity).Name} '{id}' was not found.");
+        return await FindAsync<TEntity>(keyValues) ?? throw new KeyNotFoundException($"{typeof(TEntity).Name} '{string.Join(", ", keyValues)}' was not found.");
     }
 
-    public async Task<Workspace> GetWorkspaceAsync(string name)
+    public async Task<TEntity> GetByNameAsync<TEntity>(string name) where TEntity : class, INamedEntity
     {
-        return await Workspaces.FirstOrDefaultAsync(workspace => workspace.Name == name) ?? throw new KeyNotFoundException($"Workspace '{name}' was not found.");
+        return await Set<TEntity>().FirstOrDefaultAsync(entity => entity.Name == name) ?? throw new KeyNotFoundException($"{typeof(TEntity).Name} '{name}' was not found.");
     }
 }

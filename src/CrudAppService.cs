@@ -1,7 +1,7 @@
+using System.ComponentModel.DataAnnotations;
+using System.Linq.Dynamic.Core;
 using Ixtetor.Vcp.Application.Dtos;
 using Ixtetor.Vcp.Application.Services;
-using Mapster;
-using Microsoft.EntityFrameworkCore;
 
 namespace Ixtetor.AIManagement;
 
@@ -30,11 +30,13 @@ public abstract class CrudAppService<TEntity, TGetOutputDto, TGetListOutputDto, 
 
     public async Task<TGetOutputDto> CreateAsync(TCreateInput input)
     {
+        Validator.ValidateObject(input, new ValidationContext(input), true);
         return await SaveAsync(input.Adapt<TEntity>());
     }
 
     public async Task<TGetOutputDto> UpdateAsync(Guid id, TUpdateInput input)
     {
+        Validator.ValidateObject(input, new ValidationContext(input), true);
         return await SaveAsync(input.Adapt(await Db.GetAsync<TEntity>(id)));
     }
 
@@ -58,5 +60,19 @@ public abstract class CrudAppService<TEntity, TGetOutputDto, TGetListOutputDto, 
         }
         await Db.SaveChangesAsync();
         return entity.Adapt<TGetOutputDto>();
+    }
+}
+
+public static class QueryableExtensions
+{
+    public static async Task<PagedResultDto<TDto>> ToPagedResultAsync<TEntity, TDto>(this IQueryable<TEntity> query, PagedAndSortedResultRequestDto input)
+    {
+        var totalCount = await query.LongCountAsync();
+        if (!string.IsNullOrWhiteSpace(input.Sorting))
+        {
+            query = query.OrderBy(input.Sorting);
+        }
+        var items = await query.Skip(input.SkipCount).Take(input.MaxResultCount).ToListAsync();
+        return new PagedResultDto<TDto>(totalCount, items.Adapt<List<TDto>>());
     }
 }

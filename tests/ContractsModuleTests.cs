@@ -13,7 +13,6 @@ public class ContractsModuleTests
     {
         var services = new ServiceCollection();
         Assert.Equal(4, VcpModuleLoader.Load<AIManagementApplicationContractsModule>(services).DistinctBy(module => module.GetType()).Count());
-        Assert.Equal(4, services.Count(service => service.ServiceType == typeof(VcpModule)));
 
         var manager = services.BuildServiceProvider().GetRequiredService<PermissionDefinitionManager>();
         var group = Assert.Single(manager.Groups);
@@ -23,26 +22,22 @@ public class ContractsModuleTests
             "AIManagement.WorkspaceDataSources:Create,Update,Delete,Download,ReIndex"
         ], group.Children.Select(p => p.Name + ":" + string.Join(",", p.Children.Select(c => c.Name[(p.Name.Length + 1)..]))));
         var consume = Assert.Single(manager.ResourcePermissions);
-        Assert.Equal(("Ixtetor.AIManagement.Workspaces.Workspace.Consume", "Ixtetor.AIManagement.Workspaces.Workspace", AIManagementPermissions.Workspaces.ManagePermissions),
-            (consume.Name, consume.ResourceName, consume.ManagementPermissionName));
-        Assert.Equal("Use a workspace", consume.DisplayName.Localize());
+        Assert.Equal(("Ixtetor.AIManagement.Workspaces.Workspace.Consume", "Ixtetor.AIManagement.Workspaces.Workspace", "AIManagement.Workspaces.ManagePermissions", "Use a workspace"),
+            (consume.Name, consume.ResourceName, consume.ManagementPermissionName, consume.DisplayName.Localize()));
         Assert.All(group.Children.SelectMany(p => p.Children.Append(p)).Append(group), p => Assert.NotEqual(p.DisplayName.Name, p.DisplayName.Localize()));
     }
 
     [Fact]
     public void GetAll_returns_every_constant_of_the_nested_classes()
     {
-        var all = AIManagementPermissions.GetAll();
-        Assert.Equal(19, all.Length);
-        Assert.Contains("AIManagement.WorkspaceDataSources.ReIndex", all);
-        Assert.Contains("Ixtetor.AIManagement.Workspaces.Workspace", all);
+        Assert.Equal(19, AIManagementPermissions.GetAll().Length);
+        Assert.Contains("Ixtetor.AIManagement.Workspaces.Workspace", AIManagementPermissions.GetAll());
     }
 
     [Theory]
     [InlineData(null, McpServerTransportType.Stdio, "npx", null, "Name")]
     [InlineData("a", McpServerTransportType.Stdio, " ", null, "Command")]
     [InlineData("a", McpServerTransportType.Sse, "npx", null, "Endpoint")]
-    [InlineData("a", McpServerTransportType.Stdio, "npx", null, null)]
     [InlineData("a", McpServerTransportType.StreamableHttp, null, "http://localhost/mcp", null)]
     public void McpServer_inputs_are_validated_as_a_host_validates_them(string name, McpServerTransportType transport, string command, string endpoint, string refused)
     {

@@ -1,39 +1,34 @@
 using Ixtetor.AIManagement;
-using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.Modularity;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
-public static class TestHost
+public abstract class TestHost
 {
     public static readonly string LlmUrl = StartLlmServer();
+    private readonly IServiceProvider _provider;
+
+    protected TestHost()
+    {
+        var configuration = new ConfigurationBuilder().AddInMemoryCollection([new("ConnectionStrings:AIManagement", $"Data Source={Path.GetTempFileName()}")]).Build();
+        var services = new ServiceCollection().AddSingleton<IConfiguration>(configuration);
+        VcpModuleLoader.Load<AIManagementApplicationModule>(services);
+        _provider = services.BuildServiceProvider();
+        Get<AIManagementDbContext>().Database.EnsureCreated();
+    }
 
     private static string StartLlmServer()
     {
         var app = LlmServer.Build(["--urls", "http://127.0.0.1:0"]);
-        app.StartAsync().GetAwaiter().GetResult();
+        app.StartAsync().Wait();
         return app.Urls.Single() + "/v1";
     }
 
-    public static IServiceProvider Create()
-    {
-        var configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
-        {
-            ["ConnectionStrings:AIManagement"] = $"Data Source={Path.GetTempFileName()}"
-        }).Build();
-        var services = new ServiceCollection().AddSingleton<IConfiguration>(configuration);
-        VcpModuleLoader.Load<AIManagementApplicationModule>(services);
-        var provider = services.BuildServiceProvider();
-        provider.GetRequiredService<AIManagementDbContext>().Database.EnsureCreated();
-        return provider;
-    }
+    protected T Get<T>() => _provider.GetRequiredService<T>();
 
-    public static Task<WorkspaceDetailDto> CreateWorkspaceAsync(this IServiceProvider host, string name, bool embedder = true)
+    protected Task<WorkspaceDetailDto> CreateWorkspaceAsync(string name, bool embedder = true) => Get<IWorkspaceAppService>().CreateAsync(new()
     {
-        return host.GetRequiredService<IWorkspaceAppService>().CreateAsync(new()
-        {
-            Name = name, Provider = "OpenAI", ApiBaseUrl = LlmUrl, ModelName = "test-model", SystemPrompt = "Answer briefly.", Temperature = 0.3f,
-            EmbedderProvider = embedder ? "OpenAI" : null, EmbedderApiBaseUrl = LlmUrl, EmbedderModelName = "test-embedder"
-        });
-    }
+        Name = name, Provider = "OpenAI", ApiBaseUrl = LlmUrl, ModelName = "test-model", SystemPrompt = "Answer briefly.",
+        EmbedderProvider = embedder ? "OpenAI" : null, EmbedderApiBaseUrl = LlmUrl, EmbedderModelName = "test-embedder"
+    });
 }

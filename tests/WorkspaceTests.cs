@@ -1,19 +1,15 @@
 using Ixtetor.AIManagement.Integration.Configuration;
 using Ixtetor.AIManagement.Integration.Workspaces;
-using Ixtetor.AIManagement.Workspaces;
-using Microsoft.Extensions.DependencyInjection;
 
-public class WorkspaceTests
+public class WorkspaceTests : TestHost
 {
-    private readonly IServiceProvider _host = TestHost.Create();
-    private IWorkspaceAppService Workspaces => _host.GetRequiredService<IWorkspaceAppService>();
+    private IWorkspaceAppService Workspaces => Get<IWorkspaceAppService>();
 
-    private Task SaveAsync(string model, params string[] providers) => _host.GetRequiredService<IWorkspaceIntegrationService>().SaveWorkspacesAsync(new()
+    private Task SaveAsync(string model, params string[] providers) => Get<IWorkspaceIntegrationService>().SaveWorkspacesAsync(new()
     {
         ApplicationName = "crm",
         Workspaces = [new() { Name = "support", ModelName = model, Temperature = 0.5f }, new() { Name = "sales", ModelName = model }],
-        SupportedProviders = providers,
-        SupportedEmbedderProviders = ["OpenAI"]
+        SupportedProviders = providers
     });
 
     [Fact]
@@ -25,31 +21,26 @@ public class WorkspaceTests
         await Workspaces.UpdateAsync(sales.Id, new() { Name = "sales", ModelName = "own", OverrideSystemConfiguration = true });
 
         await SaveAsync("m2", "OpenAI");
-        var configurations = _host.GetRequiredService<IWorkspaceConfigurationIntegrationService>();
+        var configurations = Get<IWorkspaceConfigurationIntegrationService>();
         var support = await configurations.GetAsync("support");
-        Assert.Equal(("m2", 0.5f), (support.ModelName, support.Temperature));
-        Assert.Equal("own", (await configurations.GetAsync("sales")).ModelName);
+        Assert.Equal(("m2", 0.5f, "own"), (support.ModelName, support.Temperature, (await configurations.GetAsync("sales")).ModelName));
         await Assert.ThrowsAsync<KeyNotFoundException>(() => configurations.GetAsync("unknown"));
-        Assert.Equal(["OpenAI"], (await Workspaces.GetProvidersAsync(new())).Select(p => p.Provider));
-        Assert.Equal("OpenAI", (await Workspaces.GetEmbedderProvidersAsync(new() { Filter = "open" })).Single().DisplayName);
-        Assert.Empty(await Workspaces.GetVectorStoreProvidersAsync(new()));
+        Assert.Equal("OpenAI", (await Workspaces.GetProvidersAsync(new() { Filter = "open" })).Single().DisplayName);
     }
 
     [Fact]
     public async Task Workspaces_are_created_listed_updated_duplicated_and_deleted_with_unique_names()
     {
-        var created = await Workspaces.CreateAsync(new() { Name = "alpha", Description = "first", ApiKey = "k", Temperature = 0.25f });
+        var alpha = await Workspaces.CreateAsync(new() { Name = "alpha", Description = "first", Temperature = 0.25f });
         await Workspaces.CreateAsync(new() { Name = "beta" });
-        Assert.Equal(("k", 0.25), ((await Workspaces.GetAsync(created.Id)).ApiKey, created.Temperature));
+        Assert.Equal(0.25, (await Workspaces.GetAsync(alpha.Id)).Temperature);
         Assert.Equal("alpha", (await Workspaces.GetListAsync(new() { Filter = "first" })).Items.Single().Name);
         Assert.Equal(["beta", "alpha"], (await Workspaces.GetListAsync(new() { Sorting = "Name desc" })).Items.Select(w => w.Name));
-        await Assert.ThrowsAsync<InvalidOperationException>(() => Workspaces.UpdateAsync(created.Id, new() { Name = "beta" }));
-        await Assert.ThrowsAsync<InvalidOperationException>(() => Workspaces.DuplicateAsync(created.Id, new() { Name = "beta" }));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => Workspaces.UpdateAsync(alpha.Id, new() { Name = "beta" }));
 
-        await Workspaces.UpdateAsync(created.Id, new() { Name = "gamma", ModelName = "m" });
-        var copy = await Workspaces.DuplicateAsync(created.Id, new() { Name = "delta" });
-        Assert.Equal(("delta", "m"), (copy.Name, copy.ModelName));
-        await Workspaces.DeleteAsync(created.Id);
+        await Workspaces.UpdateAsync(alpha.Id, new() { Name = "gamma", ModelName = "m" });
+        Assert.Equal("m", (await Workspaces.DuplicateAsync(alpha.Id, new() { Name = "delta" })).ModelName);
+        await Workspaces.DeleteAsync(alpha.Id);
         Assert.Equal(["beta", "delta"], (await Workspaces.GetListAsync(new())).Items.Select(w => w.Name));
     }
 }

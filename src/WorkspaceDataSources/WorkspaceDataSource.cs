@@ -1,10 +1,6 @@
-using Ixtetor.AIManagement.Workspaces;
 
 namespace Ixtetor.AIManagement.WorkspaceDataSources;
 
-/// <summary>
-/// A knowledge file with its bytes, and the chunks it was indexed into.
-/// </summary>
 public class WorkspaceDataSource
 {
     public Guid Id { get; set; }
@@ -22,9 +18,6 @@ public class WorkspaceDataSource
     public List<WorkspaceDataSourceChunk> Chunks { get; set; } = [];
 }
 
-/// <summary>
-/// A piece of a file's text with its vector, in the vector store Database.
-/// </summary>
 public class WorkspaceDataSourceChunk
 {
     public Guid Id { get; set; }

@@ -1,10 +1,7 @@
 using System.Text;
 using Ixtetor.AIManagement.Factory;
-using Ixtetor.AIManagement.Workspaces;
 using Ixtetor.Vcp.Application.Dtos;
 using Ixtetor.Vcp.Content;
-using Mapster;
-using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.AI;
 
 namespace Ixtetor.AIManagement.WorkspaceDataSources;
@@ -16,19 +13,9 @@ public class WorkspaceDataSourceAppService(AIManagementDbContext db, WorkspaceDa
 
     public Task<WorkspaceDataSourceUploadOptionsDto> GetUploadOptionsAsync()
     {
-        return Task.FromResult(new WorkspaceDataSourceUploadOptionsDto
-        {
-            MaxFileSize = options.MaxFileSize,
-            MaxFileSizeDisplay = $"{options.MaxFileSize / 1048576.0:0.##} MB",
-            AllowedFileExtensions = options.AllowedFileExtensions,
-            AllowedFileExtensionsDisplay = string.Join(", ", options.AllowedFileExtensions),
-            AcceptAttribute = string.Join(",", options.AllowedFileExtensions)
-        });
+        return Task.FromResult(options.Adapt<WorkspaceDataSourceUploadOptionsDto>());
     }
 
-    /// <summary>
-    /// Stores the file, then indexes it; an indexing failure is kept in LastError.
-    /// </summary>
     public async Task<WorkspaceDataSourceDto> CreateAsync(Guid workspaceId, WorkspaceDataSourceCreateInput input)
     {
         await db.GetAsync<Workspace>(workspaceId);
@@ -36,11 +23,11 @@ public class WorkspaceDataSourceAppService(AIManagementDbContext db, WorkspaceDa
         await input.File.GetStream().CopyToAsync(content);
         if (content.Length == 0 || content.Length > options.MaxFileSize)
         {
-            throw new ArgumentException($"The file must not be empty nor larger than {(await GetUploadOptionsAsync()).MaxFileSizeDisplay}.");
+            throw new ArgumentException($"The file must not be empty nor larger than {options.MaxFileSizeDisplay}.");
         }
         if (!options.AllowedFileExtensions.Contains(Path.GetExtension(input.File.FileName), StringComparer.OrdinalIgnoreCase))
         {
-            throw new ArgumentException($"Only {string.Join(", ", options.AllowedFileExtensions)} files can be uploaded.");
+            throw new ArgumentException($"Only {options.AllowedFileExtensionsDisplay} files can be uploaded.");
         }
         var dataSource = db.Add(new WorkspaceDataSource
         {
@@ -105,13 +92,9 @@ public class WorkspaceDataSourceAppService(AIManagementDbContext db, WorkspaceDa
             .ToPagedResultAsync<WorkspaceDataSource, WorkspaceDataSourceDto>(input);
     }
 
-    /// <summary>
-    /// Replaces the file's chunks: its text cut into overlapping pieces, each embedded with the
-    /// workspace's embedder.
-    /// </summary>
     private async Task IndexAsync(WorkspaceDataSource dataSource)
     {
-        await db.WorkspaceDataSourceChunks.Where(c => c.WorkspaceDataSourceId == dataSource.Id).ExecuteDeleteAsync();
+        await db.Set<WorkspaceDataSourceChunk>().Where(c => c.WorkspaceDataSourceId == dataSource.Id).ExecuteDeleteAsync();
         try
         {
             var workspace = await db.GetAsync<Workspace>(dataSource.WorkspaceId);

@@ -1,3 +1,4 @@
+using Ixtetor.AIManagement.McpServers;
 using Ixtetor.Vcp.Application.Services;
 
 namespace Ixtetor.AIManagement.Workspaces;
@@ -15,4 +16,8 @@ public interface IWorkspaceAppService :
     Task<List<WorkspaceProviderDto>> GetProvidersAsync(WorkspaceGetProvidersInput input);
     Task<List<EmbedderProviderDto>> GetEmbedderProvidersAsync(WorkspaceGetProvidersInput input);
     Task<List<VectorStoreProviderDto>> GetVectorStoreProvidersAsync(WorkspaceGetProvidersInput input);
+    Task<List<WorkspaceMcpServerDto>> GetMcpServersAsync(Guid id);
+    Task AddMcpServerAsync(Guid id, WorkspaceMcpServerConnectionInput input);
+    Task UpdateMcpServerAsync(Guid id, WorkspaceMcpServerUpdateInput input);
+    Task RemoveMcpServerAsync(Guid id, Guid mcpServerId);
 }

@@ -1,5 +1,4 @@
-using Mapster;
-using Microsoft.EntityFrameworkCore;
+using Ixtetor.AIManagement.McpServers;
 
 namespace Ixtetor.AIManagement.Workspaces;
 
@@ -32,6 +31,35 @@ public class WorkspaceAppService(AIManagementDbContext db)
     public async Task<List<VectorStoreProviderDto>> GetVectorStoreProvidersAsync(WorkspaceGetProvidersInput input)
     {
         return await GetDeclaredAsync<VectorStoreProviderDto>(a => a.SupportedVectorStoreProviders, input);
+    }
+
+    public async Task<List<WorkspaceMcpServerDto>> GetMcpServersAsync(Guid id)
+    {
+        return (await Db.WorkspaceMcpServers.Include(link => link.McpServer).Where(link => link.WorkspaceId == id).ToListAsync()).Adapt<List<WorkspaceMcpServerDto>>();
+    }
+
+    public async Task AddMcpServerAsync(Guid id, WorkspaceMcpServerConnectionInput input)
+    {
+        await Db.GetAsync<Workspace>(id);
+        await Db.GetAsync<McpServer>(input.McpServerId);
+        if (await Db.WorkspaceMcpServers.FindAsync(id, input.McpServerId) != null)
+        {
+            throw new InvalidOperationException("The MCP server is already linked to the workspace.");
+        }
+        Db.Add(new WorkspaceMcpServer { WorkspaceId = id, McpServerId = input.McpServerId, IsEnabled = input.IsEnabled });
+        await Db.SaveChangesAsync();
+    }
+
+    public async Task UpdateMcpServerAsync(Guid id, WorkspaceMcpServerUpdateInput input)
+    {
+        (await Db.GetAsync<WorkspaceMcpServer>(id, input.McpServerId)).IsEnabled = input.IsEnabled;
+        await Db.SaveChangesAsync();
+    }
+
+    public async Task RemoveMcpServerAsync(Guid id, Guid mcpServerId)
+    {
+        Db.Remove(await Db.GetAsync<WorkspaceMcpServer>(id, mcpServerId));
+        await Db.SaveChangesAsync();
     }
 
     private async Task<List<TDto>> GetDeclaredAsync<TDto>(Func<WorkspaceApplication, string[]> names, WorkspaceGetProvidersInput input)

@@ -1,10 +1,8 @@
-using System.ComponentModel.DataAnnotations;
-
 namespace Ixtetor.AIManagement.Workspaces;
 
+[PrimaryKey(nameof(ApplicationName))]
 public class WorkspaceApplication
 {
-    [Key]
     public string ApplicationName { get; set; }
     public string[] SupportedProviders { get; set; } = [];
     public string[] SupportedEmbedderProviders { get; set; } = [];

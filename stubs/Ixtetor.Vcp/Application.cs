@@ -7,7 +7,6 @@ namespace Ixtetor.Vcp
     {
     }
 
-    [AttributeUsage(AttributeTargets.Interface | AttributeTargets.Class)]
     public class IntegrationServiceAttribute : Attribute
     {
     }
@@ -26,7 +25,7 @@ namespace Ixtetor.Vcp.Application.Services
     {
     }
 
-    public interface ICrudAppService<TGetOutputDto, TGetListOutputDto, in TKey, in TGetListInput, in TCreateInput, in TUpdateInput> : IApplicationService
+    public interface ICrudAppService<TGetOutputDto, TGetListOutputDto, TKey, TGetListInput, TCreateInput, TUpdateInput> : IApplicationService
     {
         Task<TGetOutputDto> GetAsync(TKey id);
         Task<Dtos.PagedResultDto<TGetListOutputDto>> GetListAsync(TGetListInput input);
@@ -75,7 +74,6 @@ namespace Ixtetor.Vcp.Content
     {
         string FileName { get; }
         string ContentType { get; }
-        long? ContentLength { get; }
         Stream GetStream();
     }
 
@@ -83,7 +81,6 @@ namespace Ixtetor.Vcp.Content
     {
         public string FileName { get; } = fileName;
         public string ContentType { get; } = contentType;
-        public long? ContentLength => stream.Length;
         public Stream GetStream() => stream;
     }
 }

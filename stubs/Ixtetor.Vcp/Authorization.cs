@@ -15,7 +15,7 @@ namespace Ixtetor.Vcp.Authorization
 
     public class PermissionDefinitionManager : IPermissionDefinitionContext
     {
-        public List<PermissionGroupDefinition> Groups { get; } = [];
+        public List<PermissionDefinition> Groups { get; } = [];
         public List<PermissionDefinition> ResourcePermissions { get; } = [];
 
         public PermissionDefinitionManager(IEnumerable<VcpModule> modules)
@@ -29,13 +29,13 @@ namespace Ixtetor.Vcp.Authorization
             }
         }
 
-        public PermissionGroupDefinition AddGroup(string name, LocalizableString displayName = null)
+        public PermissionDefinition AddGroup(string name, LocalizableString displayName)
         {
-            Groups.Add(new PermissionGroupDefinition(name, displayName));
+            Groups.Add(new PermissionDefinition(name, displayName));
             return Groups[^1];
         }
 
-        public PermissionDefinition AddResourcePermission(string name, string resourceName, string managementPermissionName, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = true)
+        public PermissionDefinition AddResourcePermission(string name, string resourceName, string managementPermissionName, LocalizableString displayName, MultiTenancySides multiTenancySide, bool isResourcePermission)
         {
             ResourcePermissions.Add(new PermissionDefinition(name, displayName) { ResourceName = resourceName, ManagementPermissionName = managementPermissionName });
             return ResourcePermissions[^1];
@@ -52,10 +52,13 @@ namespace Ixtetor.Vcp.Authorization.Permissions
 
     public interface IPermissionDefinitionContext
     {
-        PermissionGroupDefinition AddGroup(string name, LocalizableString displayName = null);
-        PermissionDefinition AddResourcePermission(string name, string resourceName, string managementPermissionName, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = true);
+        PermissionDefinition AddGroup(string name, LocalizableString displayName);
+        PermissionDefinition AddResourcePermission(string name, string resourceName, string managementPermissionName, LocalizableString displayName, MultiTenancySides multiTenancySide, bool isResourcePermission);
     }
 
+    /// <summary>
+    /// A permission, or a group whose permissions are its children.
+    /// </summary>
     public class PermissionDefinition(string name, LocalizableString displayName)
     {
         public string Name { get; } = name;
@@ -64,16 +67,13 @@ namespace Ixtetor.Vcp.Authorization.Permissions
         public string ManagementPermissionName { get; init; }
         public List<PermissionDefinition> Children { get; } = [];
 
-        public PermissionDefinition AddChild(string name, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = false)
+        public PermissionDefinition AddChild(string name, LocalizableString displayName, MultiTenancySides multiTenancySide, bool isResourcePermission)
         {
             Children.Add(new PermissionDefinition(name, displayName));
             return Children[^1];
         }
-    }
 
-    public class PermissionGroupDefinition(string name, LocalizableString displayName) : PermissionDefinition(name, displayName)
-    {
-        public PermissionDefinition AddPermission(string name, LocalizableString displayName = null, MultiTenancySides multiTenancySide = MultiTenancySides.Both, bool isResourcePermission = false)
+        public PermissionDefinition AddPermission(string name, LocalizableString displayName, MultiTenancySides multiTenancySide, bool isResourcePermission)
             => AddChild(name, displayName, multiTenancySide, isResourcePermission);
     }
 }

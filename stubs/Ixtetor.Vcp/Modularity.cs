@@ -11,7 +11,6 @@ public abstract class VcpModule
     }
 }
 
-[AttributeUsage(AttributeTargets.Class)]
 public class DependsOnAttribute(params Type[] dependedTypes) : Attribute
 {
     public Type[] DependedTypes { get; } = dependedTypes;
@@ -19,10 +18,6 @@ public class DependsOnAttribute(params Type[] dependedTypes) : Attribute
 
 public static class VcpModuleLoader
 {
-    /// <summary>
-    /// Walks [DependsOn] depth first and configures each module once, dependencies first; each
-    /// loaded module is registered as a VcpModule.
-    /// </summary>
     public static List<VcpModule> Load<TStartupModule>(IServiceCollection services) where TStartupModule : VcpModule
     {
         var types = new List<Type>();

@@ -23,13 +23,10 @@ public static class LlmServer
 
     private static int Words(string text) => text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Length;
 
-    private static string Text(JsonNode message) => message["content"] is JsonArray parts ? string.Concat(parts.Select(part => (string)part["text"])) : (string)message["content"] ?? "";
+    private static string Text(JsonNode message) => message["content"]?.GetValue<string>() ?? "";
 
     private static JsonObject Usage(int prompt, int completion) => new() { ["prompt_tokens"] = prompt, ["completion_tokens"] = completion, ["total_tokens"] = prompt + completion };
 
-    /// <summary>
-    /// A normalised vector of hashed words, so texts that share words lie closer.
-    /// </summary>
     private static JsonNode Embed(string text, int dimensions, bool base64)
     {
         var vector = new float[dimensions];
@@ -42,11 +39,6 @@ public static class LlmServer
         return base64 ? Convert.ToBase64String(MemoryMarshal.AsBytes(vector.AsSpan())) : new JsonArray([.. vector.Select(v => (JsonNode)v)]);
     }
 
-    /// <summary>
-    /// A tool's result is passed back; a user message that names an offered tool gets a call to it,
-    /// each required argument set to the message; any other gets a reply that names the model and
-    /// repeats the message and the start of the system text.
-    /// </summary>
     private static async Task ChatAsync(HttpContext context)
     {
         var body = await JsonNode.ParseAsync(context.Request.Body);
@@ -61,26 +53,24 @@ public static class LlmServer
         {
             arguments[(string)name] = question;
         }
-        var toolCalls = new JsonArray(new JsonObject { ["index"] = 0, ["id"] = "call_1", ["type"] = "function", ["function"] = new JsonObject { ["name"] = (string)tool?["name"], ["arguments"] = arguments.ToJsonString() } });
+        var message = tool == null
+            ? new JsonObject { ["role"] = "assistant", ["content"] = reply }
+            : new JsonObject { ["role"] = "assistant", ["tool_calls"] = new JsonArray(new JsonObject { ["index"] = 0, ["id"] = "call_1", ["type"] = "function", ["function"] = new JsonObject { ["name"] = (string)tool["name"], ["arguments"] = arguments.ToJsonString() } }) };
         var usage = Usage(messages.Sum(m => Words(Text(m))), tool == null ? Words(reply) : 0);
-        JsonObject Choice(string key, JsonObject value, string finishReason) => new()
+        var stream = (bool?)body["stream"] == true;
+        JsonObject Chunk(JsonObject value, string finishReason) => new()
         {
-            ["id"] = "chatcmpl-1", ["created"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["model"] = (string)body["model"],
-            ["choices"] = new JsonArray(new JsonObject { ["index"] = 0, [key] = value, ["finish_reason"] = finishReason })
+            ["created"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), ["model"] = (string)body["model"], ["usage"] = stream ? null : usage,
+            ["choices"] = new JsonArray(new JsonObject { ["index"] = 0, [stream ? "delta" : "message"] = value, ["finish_reason"] = finishReason })
         };
         var finish = tool == null ? "stop" : "tool_calls";
-        if ((bool?)body["stream"] != true)
+        if (!stream)
         {
-            var completion = Choice("message", tool == null ? new() { ["role"] = "assistant", ["content"] = reply } : new() { ["role"] = "assistant", ["tool_calls"] = toolCalls }, finish);
-            completion["usage"] = usage;
-            await context.Response.WriteAsJsonAsync(completion);
+            await context.Response.WriteAsJsonAsync(Chunk(message, finish));
             return;
         }
         context.Response.ContentType = "text/event-stream";
-        List<JsonObject> chunks = tool == null
-            ? [.. reply.Split(' ').Select((word, i) => Choice("delta", new() { ["role"] = "assistant", ["content"] = i == 0 ? word : " " + word }, null))]
-            : [Choice("delta", new() { ["role"] = "assistant", ["tool_calls"] = toolCalls }, null)];
-        chunks.Add(Choice("delta", [], finish));
+        List<JsonObject> chunks = [Chunk(message, null), Chunk([], finish)];
         if ((bool?)body["stream_options"]?["include_usage"] == true)
         {
             chunks.Add(new() { ["choices"] = new JsonArray(), ["usage"] = usage });

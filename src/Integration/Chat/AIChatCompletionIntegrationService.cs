@@ -3,10 +3,8 @@ using System.Text.Json;
 using Ixtetor.AIManagement.Chat;
 using Ixtetor.AIManagement.Factory;
 using Ixtetor.AIManagement.WorkspaceDataSources;
-using Ixtetor.AIManagement.Workspaces;
-using Mapster;
-using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.AI;
+using ModelContextProtocol.Client;
 
 namespace Ixtetor.AIManagement.Integration.Chat;
 
@@ -20,7 +18,7 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
             var response = await client.GetResponseAsync(messages, options);
             result.Messages = [.. response.Messages.Select(message => new AIChatMessageIntegrationDto { Role = message.Role, Content = message.Text })];
             result.Text = response.Text;
-            result.Usage = ToUsage(response.Usage);
+            result.Usage = response.Usage?.Adapt<AIChatUsageDetailsDto>();
             result.ToolCalls = ToToolCalls(response.Messages.SelectMany(message => message.Contents));
             return result;
         }
@@ -40,7 +38,7 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
                     Role = update.Role,
                     FinishReason = update.FinishReason,
                     CreatedAt = update.CreatedAt,
-                    Usage = ToUsage(update.Contents.OfType<UsageContent>().FirstOrDefault()?.Details),
+                    Usage = update.Contents.OfType<UsageContent>().FirstOrDefault()?.Details.Adapt<AIChatUsageDetailsDto>(),
                     ToolCalls = ToToolCalls(update.Contents),
                     RagSources = ragSources
                 };
@@ -49,25 +47,21 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
         }
     }
 
-    /// <summary>
-    /// The named active workspace's chat client, and its system prompt with the best-matching
-    /// chunks of its files before the input's messages; the result tells what was retrieved.
-    /// </summary>
     private async Task<(IChatClient, List<ChatMessage>, ChatOptions, AIChatCompletionIntegrationResponseDto)> PrepareAsync(string workspaceName, AIChatCompletionIntegrationRequestDto input)
     {
         if (input.Messages.Length == 0)
         {
             throw new ArgumentException("There are no messages to answer.", nameof(input));
         }
-        var workspace = await db.GetWorkspaceAsync(workspaceName);
+        var workspace = await db.GetByNameAsync<Workspace>(workspaceName);
         if (!workspace.IsActive)
         {
             throw new InvalidOperationException($"Workspace '{workspaceName}' is not active.");
         }
         var messages = input.Messages.Select(message => new ChatMessage(message.Role, message.Content)).ToList();
         var hits = await RetrieveAsync(workspace, input.Messages.LastOrDefault(message => message.Role == ChatRole.User)?.Content, input.RagTopK);
-        var system = string.Join("\n\n", new[] { workspace.SystemPrompt, hits.Count == 0 ? null : "Context:\n" + string.Join("\n---\n", hits.Select(hit => hit.Chunk.Content)) }.Where(text => !string.IsNullOrWhiteSpace(text)));
-        if (system.Length > 0)
+        var system = workspace.SystemPrompt + (hits.Count == 0 ? "" : "\n\nContext:\n" + string.Join("\n---\n", hits.Select(hit => hit.Chunk.Content)));
+        if (!string.IsNullOrWhiteSpace(system))
         {
             messages.Insert(0, new ChatMessage(ChatRole.System, system));
         }
@@ -78,13 +72,27 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
                 ? [.. hits.Select(hit => new AIChatRagSourceDto { FileName = hit.FileName, DataSourceId = hit.Chunk.WorkspaceDataSourceId.ToString(), ChunkIndex = hit.Chunk.ChunkIndex, SimilarityScore = hit.Score, ContentPreview = hit.Chunk.Content[..Math.Min(hit.Chunk.Content.Length, 200)], HitCount = 1 })]
                 : [.. hits.GroupBy(hit => hit.Chunk.WorkspaceDataSourceId).Select(group => new AIChatRagSourceDto { FileName = group.First().FileName, DataSourceId = group.Key.ToString(), SimilarityScore = group.First().Score, HitCount = group.Count() })];
         }
-        return (ChatClientFactory.Create(workspace.Adapt<ChatClientCreationConfiguration>()), messages, new ChatOptions { Temperature = workspace.Temperature }, result);
+        var options = new ChatOptions { Temperature = workspace.Temperature, Tools = [] };
+        var mcpClients = new List<McpClient>();
+        foreach (var link in await db.WorkspaceMcpServers.Include(link => link.McpServer).Where(link => link.WorkspaceId == workspace.Id && link.IsEnabled && link.McpServer.IsActive).ToListAsync())
+        {
+            mcpClients.Add(await ChatClientFactory.CreateMcpClientAsync(link.McpServer));
+            (await mcpClients[^1].ListToolsAsync()).ToList().ForEach(options.Tools.Add);
+        }
+        var client = ChatClientFactory.Create(workspace.Adapt<ChatClientCreationConfiguration>()).AsBuilder().UseFunctionInvocation().Build();
+        return (new McpToolsChatClient(client, mcpClients), messages, options, result);
     }
 
-    /// <summary>
-    /// The topK chunks of the workspace's files most similar to the question, best first; none
-    /// where the workspace has no embedder or no indexed chunk.
-    /// </summary>
+    // Disconnects from the workspace's MCP servers when the chat is done.
+    private sealed class McpToolsChatClient(IChatClient client, List<McpClient> mcpClients) : DelegatingChatClient(client)
+    {
+        protected override void Dispose(bool disposing)
+        {
+            mcpClients.ForEach(mcpClient => mcpClient.DisposeAsync().AsTask().Wait());
+            base.Dispose(disposing);
+        }
+    }
+
     private async Task<List<(string FileName, WorkspaceDataSourceChunk Chunk, float Score)>> RetrieveAsync(Workspace workspace, string question, int topK)
     {
         var chunks = await db.WorkspaceDataSources.Where(d => d.WorkspaceId == workspace.Id).SelectMany(d => d.Chunks, (d, chunk) => new { d.FileName, chunk }).ToListAsync();
@@ -95,11 +103,6 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
         using var generator = ChatClientFactory.CreateEmbeddingGenerator(workspace);
         var vector = await generator.GenerateVectorAsync(question);
         return [.. chunks.Select(c => (c.FileName, c.chunk, TensorPrimitives.CosineSimilarity(vector.Span, c.chunk.Vector))).OrderByDescending(hit => hit.Item3).Take(topK)];
-    }
-
-    private static AIChatUsageDetailsDto ToUsage(UsageDetails usage)
-    {
-        return usage?.Adapt<AIChatUsageDetailsDto>();
     }
 
     private static AIChatToolCallDto[] ToToolCalls(IEnumerable<AIContent> contents)

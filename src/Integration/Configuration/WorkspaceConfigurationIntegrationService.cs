@@ -1,5 +1,4 @@
 using Ixtetor.AIManagement.Factory;
-using Mapster;
 
 namespace Ixtetor.AIManagement.Integration.Configuration;
 
@@ -7,6 +6,6 @@ public class WorkspaceConfigurationIntegrationService(AIManagementDbContext db) 
 {
     public async Task<ChatClientCreationConfiguration> GetAsync(string workspaceName)
     {
-        return (await db.GetWorkspaceAsync(workspaceName)).Adapt<ChatClientCreationConfiguration>();
+        return (await db.GetByNameAsync<Workspace>(workspaceName)).Adapt<ChatClientCreationConfiguration>();
     }
 }

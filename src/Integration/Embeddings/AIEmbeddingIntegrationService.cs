@@ -11,7 +11,7 @@ public class AIEmbeddingIntegrationService(AIManagementDbContext db) : IAIEmbedd
         {
             throw new ArgumentException("There is no input to embed.", nameof(input));
         }
-        using var generator = ChatClientFactory.CreateEmbeddingGenerator(await db.GetWorkspaceAsync(workspaceName));
+        using var generator = ChatClientFactory.CreateEmbeddingGenerator(await db.GetByNameAsync<Workspace>(workspaceName));
         var embeddings = await generator.GenerateAsync(input.Inputs, new EmbeddingGenerationOptions { Dimensions = input.Dimensions });
         return new()
         {

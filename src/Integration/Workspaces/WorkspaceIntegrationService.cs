@@ -1,15 +1,8 @@
-using Ixtetor.AIManagement.Workspaces;
-using Mapster;
-using Microsoft.EntityFrameworkCore;
 
 namespace Ixtetor.AIManagement.Integration.Workspaces;
 
 public class WorkspaceIntegrationService(AIManagementDbContext db) : IWorkspaceIntegrationService
 {
-    /// <summary>
-    /// New workspaces become the application's system workspaces; an overriding one keeps its own
-    /// settings.
-    /// </summary>
     public async Task SaveWorkspacesAsync(WorkspaceIntegrationSaveInput input)
     {
         foreach (var sent in input.Workspaces)
@@ -25,15 +18,7 @@ public class WorkspaceIntegrationService(AIManagementDbContext db) : IWorkspaceI
             }
             sent.Adapt(workspace);
         }
-        var application = await db.WorkspaceApplications.FindAsync(input.ApplicationName);
-        if (application == null)
-        {
-            db.WorkspaceApplications.Add(input.Adapt<WorkspaceApplication>());
-        }
-        else
-        {
-            input.Adapt(application);
-        }
+        input.Adapt(await db.WorkspaceApplications.FindAsync(input.ApplicationName) ?? db.WorkspaceApplications.Add(new() { ApplicationName = input.ApplicationName }).Entity);
         await db.SaveChangesAsync();
     }
 }
