@@ -1,4 +1,3 @@
-
 namespace Ixtetor.AIManagement.McpServers;
 
 [PrimaryKey(nameof(WorkspaceId), nameof(McpServerId))]

@@ -1,4 +1,3 @@
-
 namespace Ixtetor.AIManagement.WorkspaceDataSources;
 
 public class WorkspaceDataSource

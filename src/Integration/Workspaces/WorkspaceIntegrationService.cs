@@ -1,4 +1,3 @@
-
 namespace Ixtetor.AIManagement.Integration.Workspaces;
 
 public class WorkspaceIntegrationService(AIManagementDbContext db) : IWorkspaceIntegrationService
