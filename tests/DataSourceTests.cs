@@ -41,6 +41,7 @@ public class DataSourceTests : TestHost
 
         await Get<IWorkspaceAppService>().UpdateAsync(workspace.Id, new() { Name = "plain", EmbedderProvider = "OpenAI", EmbedderApiBaseUrl = LlmUrl, EmbedderModelName = "e" });
         await DataSources.ReIndexAsync(stored.Id);
+        await DataSources.ReIndexAllAsync(workspace.Id);
         Assert.Equal((true, null), ((await DataSources.GetAsync(stored.Id)).IsProcessed, (await DataSources.GetAsync(stored.Id)).LastError));
     }
 

@@ -94,7 +94,7 @@ public class WorkspaceDataSourceAppService(AIManagementDbContext db, WorkspaceDa
 
     private async Task IndexAsync(WorkspaceDataSource dataSource)
     {
-        await db.Set<WorkspaceDataSourceChunk>().Where(c => c.WorkspaceDataSourceId == dataSource.Id).ExecuteDeleteAsync();
+        db.RemoveRange(await db.Set<WorkspaceDataSourceChunk>().Where(c => c.WorkspaceDataSourceId == dataSource.Id).ToListAsync());
         try
         {
             var workspace = await db.GetAsync<Workspace>(dataSource.WorkspaceId);
