@@ -72,6 +72,7 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
                 ? [.. hits.Select(hit => new AIChatRagSourceDto { FileName = hit.FileName, DataSourceId = hit.Chunk.WorkspaceDataSourceId.ToString(), ChunkIndex = hit.Chunk.ChunkIndex, SimilarityScore = hit.Score, ContentPreview = hit.Chunk.Content[..Math.Min(hit.Chunk.Content.Length, 200)], HitCount = 1 })]
                 : [.. hits.GroupBy(hit => hit.Chunk.WorkspaceDataSourceId).Select(group => new AIChatRagSourceDto { FileName = group.First().FileName, DataSourceId = group.Key.ToString(), SimilarityScore = group.First().Score, HitCount = group.Count() })];
         }
+        var client = ChatClientFactory.Create(workspace.Adapt<ChatClientCreationConfiguration>()).AsBuilder().UseFunctionInvocation().Build();
         var options = new ChatOptions { Temperature = workspace.Temperature, Tools = [] };
         var mcpClients = new List<McpClient>();
         foreach (var link in await db.WorkspaceMcpServers.Include(link => link.McpServer).Where(link => link.WorkspaceId == workspace.Id && link.IsEnabled && link.McpServer.IsActive).ToListAsync())
@@ -79,7 +80,6 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
             mcpClients.Add(await ChatClientFactory.CreateMcpClientAsync(link.McpServer));
             (await mcpClients[^1].ListToolsAsync()).ToList().ForEach(options.Tools.Add);
         }
-        var client = ChatClientFactory.Create(workspace.Adapt<ChatClientCreationConfiguration>()).AsBuilder().UseFunctionInvocation().Build();
         return (new McpToolsChatClient(client, mcpClients), messages, options, result);
     }
 
@@ -95,8 +95,12 @@ public class AIChatCompletionIntegrationService(AIManagementDbContext db) : IAIC
 
     private async Task<List<(string FileName, WorkspaceDataSourceChunk Chunk, float Score)>> RetrieveAsync(Workspace workspace, string question, int topK)
     {
+        if (string.IsNullOrEmpty(workspace.EmbedderProvider) || question == null)
+        {
+            return [];
+        }
         var chunks = await db.WorkspaceDataSources.Where(d => d.WorkspaceId == workspace.Id).SelectMany(d => d.Chunks, (d, chunk) => new { d.FileName, chunk }).ToListAsync();
-        if (chunks.Count == 0 || string.IsNullOrEmpty(workspace.EmbedderProvider) || question == null)
+        if (chunks.Count == 0)
         {
             return [];
         }
